@@ -1,0 +1,161 @@
+namespace Obnolia.AkasaBochche.Client.Core.Data
+{
+    using System.Collections.Generic;
+
+    using Obnolia.Wpf.Mvvm;
+
+    /// <summary>
+    /// Represents all the sub folders/files located in a particular drive's folder
+    /// </summary>
+    public class Folders : PropertyChangedBase
+    {
+        private FolderData _currentFolderInformation;
+
+        /// <summary>
+        /// Gets or sets the information of the current folder here
+        /// </summary>
+        public FolderData CurrentFolderInformation
+        {
+            get
+            {
+                return this._currentFolderInformation;
+            }
+
+            set
+            {
+                if (ReferenceEquals(this._currentFolderInformation, value))
+                {
+                    return;
+                }
+
+                this._currentFolderInformation = value;
+                this.RaisePropertyChanged("CurrentFolderInformation");
+            }
+        }
+
+        private List<FolderData> _data;
+
+        /// <summary>
+        /// Gets or sets the list of folders and files in the currently
+        /// selected folder
+        /// </summary>
+        public List<FolderData> Data
+        {
+            get
+            {
+                return this._data;
+            }
+
+            set
+            {
+                if (ReferenceEquals(this._data, value))
+                {
+                    return;
+                }
+
+                this._data = value;
+                this.RaisePropertyChanged("Data");
+            }
+        }
+    }
+
+    /// <summary>
+    /// Represents a person or an entity that physically owns the work place
+    /// </summary>
+    public class Employer
+    {
+        /// <summary>
+        /// Gets or sets the Name of the employer
+        /// </summary>
+        public string Name { get; set; }
+    }
+
+    /// <summary>
+    /// Represents a position in an organization or firm.
+    /// </summary>
+    public class Position
+    {
+        /// <summary>
+        /// Gets or sets the name of the position
+        /// </summary>
+        public string Name { get; set; }
+    }
+
+    /// <summary>
+    /// A work position a person has at a location employed at
+    /// by a person
+    /// </summary>
+    public class Work
+    {
+        /// <summary>
+        /// Gets or sets the employer
+        /// </summary>
+        public Employer Employer { get; set; }
+
+        /// <summary>
+        /// Gets or sets the position
+        /// </summary>
+        public Position Position { get; set; }
+    }
+
+    /// <summary>
+    /// Collection of all the types of addresses
+    /// </summary>
+    public class Addresses
+    {
+        /// <summary>
+        /// Gets or sets the address at personal location
+        /// </summary>
+        public Personal Personal { get; set; }
+
+        /// <summary>
+        /// Gets or sets the address for the business
+        /// </summary>
+        public Business Business { get; set; }
+    }
+
+    /// <summary>
+    /// Collection of all the phone numbers for a person
+    /// </summary>
+    public class Phones
+    {
+        /// <summary>
+        /// Gets or sets the personal phone of the person
+        /// </summary>
+        public string Personal { get; set; }
+
+        /// <summary>
+        /// Gets or sets the business number of the person
+        /// </summary>
+        public string Business { get; set; }
+
+        public object Mobile { get; set; }
+    }
+
+    /// <summary>
+    /// Represents the access type for a person
+    /// </summary>
+    public class SharedWith
+    {
+        /// <summary>
+        /// Gets or sets the access type
+        /// </summary>
+        public string Access { get; set; }
+    }
+
+    /// <summary>
+    /// Represents the person who created the object in question
+    /// </summary>
+    public class From
+    {
+        /// <summary>
+        /// Gets or sets the full name of the person
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the id of the person
+        /// </summary>
+        public string Id { get; set; }
+    }
+}

@@ -11,7 +11,7 @@ namespace Obnolia.AkasaBochche.Client.Sky
 
     using MahApps.Metro.Controls;
 
-    using RestSharp.Contrib;
+    using System.Web;
 
     /// <summary>
     /// Provides a login service to SkyDrive using a popup window, where the

@@ -100,7 +100,7 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
                                {
                                    RemoteFolderId = remoteFolder.CurrentFolderInformation.Id,
                                    LocalFolderPath = localFolderPath,
-                                   Options = SyncOption.SilkyFluffyEditorsSync
+                                   Options = SyncOption.RemoteToLocal
                                };
             _repo.AddMetadata(metaData);
             if (applyToChildren)

@@ -1,5 +1,6 @@
 namespace Obnolia.AkasaBochche.Client.Core.Data
 {
+    using System;
     using System.Collections.Generic;
 
     using Obnolia.Wpf.Mvvm;
@@ -60,6 +61,119 @@ namespace Obnolia.AkasaBochche.Client.Core.Data
     }
 
     /// <summary>
+    /// Represents a folder or a file in the drive
+    /// </summary>
+    public class FolderData
+    {
+        /// <summary>
+        /// Gets or sets the id of the folder or file
+        /// </summary>
+        public string Id { get; set; }
+
+        /// <summary>
+        /// Gets or sets the name of the folder or file
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the type, such as folder, album, photo or file
+        /// </summary>
+        public string Type { get; set; }
+
+        /// <summary>
+        /// Gets or sets the size in bytes
+        /// </summary>
+        public long Size { get; set; }
+
+        /// <summary>
+        /// Gets or sets the time of creation
+        /// </summary>
+        public DateTime Created_time { get; set; }
+
+        /// <summary>
+        /// Gets or sets the time of the last update
+        /// </summary>
+        public DateTime Updated_time { get; set; }
+
+        /// <summary>
+        /// Gets or sets who the folder or file is shared with
+        /// </summary>
+        public SharedWith Shared_with { get; set; }
+    }
+
+    /// <summary>
+    /// Represents the logged in user
+    /// </summary>
+    public class User
+    {
+        /// <summary>
+        /// Gets or sets the id of the user
+        /// </summary>
+        public string Id { get; set; }
+
+        /// <summary>
+        /// Gets or sets the full name of the user
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the first name of the user
+        /// </summary>
+        public string First_name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the last name of the user
+        /// </summary>
+        public string Last_name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the email of the user
+        /// </summary>
+        public string Email { get; set; }
+
+        /// <summary>
+        /// Gets or sets the link of the user's picture
+        /// </summary>
+        public string Picture { get; set; }
+    }
+
+    /// <summary>
+    /// Represents a file with its images and icons
+    /// </summary>
+    public class Files
+    {
+        /// <summary>
+        /// Gets or sets the name of the file
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the link of the file's source
+        /// </summary>
+        public string Source { get; set; }
+
+        /// <summary>
+        /// Gets or sets the link of the file's icon
+        /// </summary>
+        public string Icon_Link { get; set; }
+
+        /// <summary>
+        /// Gets or sets the link of the file's image in the drive
+        /// </summary>
+        public string SkyDriveImage { get; set; }
+
+        /// <summary>
+        /// Gets or sets the icon shown for the file
+        /// </summary>
+        public object InternalIcon { get; set; }
+
+        /// <summary>
+        /// Gets or sets the link of the icon shown for the file
+        /// </summary>
+        public string InternalIcon_Link { get; set; }
+    }
+
+    /// <summary>
     /// Represents a person or an entity that physically owns the work place
     /// </summary>
     public class Employer
@@ -112,6 +226,20 @@ namespace Obnolia.AkasaBochche.Client.Core.Data
         /// Gets or sets the address for the business
         /// </summary>
         public Business Business { get; set; }
+    }
+
+    /// <summary>
+    /// Represents the address at a personal location
+    /// </summary>
+    public class Personal
+    {
+    }
+
+    /// <summary>
+    /// Represents the address of a business
+    /// </summary>
+    public class Business
+    {
     }
 
     /// <summary>

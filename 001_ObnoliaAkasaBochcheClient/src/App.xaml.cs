@@ -33,7 +33,7 @@ namespace Obnolia.AkasaBochche.Client
         private void RegisterDependencies()
         {
             // Window and View Models
-            this._builder.RegisterType<MainViewModel>().As<MainViewModel>();
+            this._builder.RegisterType<MainViewModel>().As<MainViewModel>().SingleInstance();
 
             // Services
             this._builder.RegisterType<SkyDriveLoginService>().As<ILoginService>();

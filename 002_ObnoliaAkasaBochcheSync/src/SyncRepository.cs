@@ -70,6 +70,8 @@ namespace Obnolia.AkasaBochche.Sync
         public string LocalFolderPath { get; set; }
 
         public SyncOption Options { get; set; }
+
+        public bool UseTransferLog { get; set; }
     }
 
     public class SyncDb : BaseDatabaseInstance

@@ -1,8 +1,10 @@
 namespace Obnolia.AkasaBochche.Client.ViewModels
 {
+    using System.Collections.Generic;
     using System.Windows.Input;
     using System.Windows.Media;
 
+    using Obnolia.AkasaBochche.Client.Commands;
     using Obnolia.AkasaBochche.Client.Core;
     using Obnolia.AkasaBochche.Client.Core.Data;
     using Obnolia.Wpf.Mvvm;
@@ -39,6 +41,56 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
             if (propertyName == "FilterText")
             {
                 EventAggregator.RaiseEvent("filter", this.FilterText);
+            }
+        }
+
+        private IEnumerable<object> _menus;
+
+        /// <summary>
+        /// Gets or sets the items of the Sync menu, each with a Header and a Command
+        /// </summary>
+        public IEnumerable<object> Menus
+        {
+            get
+            {
+                return this._menus;
+            }
+
+            set
+            {
+                if (ReferenceEquals(this._menus, value))
+                {
+                    return;
+                }
+
+                this._menus = value;
+                this.RaisePropertyChanged("Menus");
+            }
+        }
+
+        /// <summary>
+        /// Fills the Sync menu: synchronizing the folder that the drive shows, and starting the synchronizer
+        /// </summary>
+        public void BindToMenu()
+        {
+            var synchronize = new RelayCommand(
+                o => SidebarCommands.SynchronizeCommand.Execute(this.ShownDriveFolder),
+                o => SidebarCommands.SynchronizeCommand.CanExecute(this.ShownDriveFolder));
+            this.Menus = new object[]
+                {
+                    new { Header = "Synchronize", Command = synchronize },
+                    new { Header = "Start Synchronizer", Command = SidebarCommands.StartSynchronizerCommand }
+                };
+        }
+
+        /// <summary>
+        /// Gets the folder that the drive shows, none before login
+        /// </summary>
+        private Folders ShownDriveFolder
+        {
+            get
+            {
+                return this.DriveViewModel == null ? null : this.DriveViewModel.RootData;
             }
         }
 

@@ -3,6 +3,7 @@ namespace Obnolia.AkasaBochche.Client.Core.Data
     using System;
     using System.Collections.Generic;
 
+    using Obnolia.AkasaBochche.Sync;
     using Obnolia.Wpf.Mvvm;
 
     /// <summary>
@@ -99,6 +100,60 @@ namespace Obnolia.AkasaBochche.Client.Core.Data
         /// Gets or sets who the folder or file is shared with
         /// </summary>
         public SharedWith Shared_with { get; set; }
+
+        /// <summary>
+        /// Gets the size as a short text in bytes, KB or MB
+        /// </summary>
+        public string CalculateSize
+        {
+            get
+            {
+                if (this.Size < 1024)
+                {
+                    return string.Format("{0} bytes", this.Size);
+                }
+
+                if (this.Size < 1024 * 1024)
+                {
+                    return string.Format("{0:0.#} KB", this.Size / 1024.0);
+                }
+
+                return string.Format("{0:0.#} MB", this.Size / (1024.0 * 1024.0));
+            }
+        }
+
+        /// <summary>
+        /// Gets the access type of the sharing
+        /// </summary>
+        public string Share_type
+        {
+            get
+            {
+                return this.Shared_with == null ? null : this.Shared_with.Access;
+            }
+        }
+
+        /// <summary>
+        /// Gets the number of rows that the border spans in the view of the folder
+        /// </summary>
+        public int RowCountForBorder
+        {
+            get
+            {
+                return 7;
+            }
+        }
+
+        /// <summary>
+        /// Gets the sync metadata of the folder, or null where it isn't synchronised
+        /// </summary>
+        public SyncMetadata IsLocallySynced
+        {
+            get
+            {
+                return App.Resolve<SyncRepository>().GetMetadataForRemote(this.Id);
+            }
+        }
     }
 
     /// <summary>

@@ -13,5 +13,27 @@ namespace Obnolia.AkasaBochche.Client.Properties
                 return defaultInstance;
             }
         }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://apis.live.net/v5.0/")]
+        public string ApiUrl
+        {
+            get
+            {
+                return ((string)(this["ApiUrl"]));
+            }
+        }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://login.live.com/oauth20_authorize.srf")]
+        public string LoginUrl
+        {
+            get
+            {
+                return ((string)(this["LoginUrl"]));
+            }
+        }
     }
 }

@@ -6,6 +6,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Obnolia.AkasaBochche.Client.Core;
 using Obnolia.AkasaBochche.Client.Core.Data;
+using Obnolia.AkasaBochche.Client.Properties;
 using Obnolia.Wpf.Mvvm;
 using Obnolia.Wpf.Mvvm.Async;
 using RestSharp;
@@ -15,7 +16,7 @@ namespace Obnolia.AkasaBochche.Client.Sky
     public class SkyDriveServiceCommunicator : IServiceCommunicator
     {
         private readonly ILoginService _loginService;
-        private readonly RestClient _wlApi = new RestClient("https://apis.live.net/v5.0/");
+        private readonly RestClient _wlApi = new RestClient(Settings.Default.ApiUrl);
         private readonly MemoryCache _cache = new MemoryCache("Skydrive Cache");
 
         public SkyDriveServiceCommunicator(ILoginService loginService)

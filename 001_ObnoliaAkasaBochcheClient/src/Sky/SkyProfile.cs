@@ -3,6 +3,8 @@ namespace Obnolia.AkasaBochche.Client.Sky
     using System;
     using System.Text;
 
+    using Obnolia.AkasaBochche.Client.Properties;
+
     /// <summary>
     /// Holds the profile used to build the login url for the service
     /// </summary>
@@ -16,7 +18,7 @@ namespace Obnolia.AkasaBochche.Client.Sky
         /// </summary>
         public static Uri GetLoginUrl()
         {
-            var loginUri = new StringBuilder("https://login.live.com/oauth20_authorize.srf");
+            var loginUri = new StringBuilder(Settings.Default.LoginUrl);
             loginUri.AppendFormat("?client_id={0}&", ClientId);
             loginUri.AppendFormat("scope={0}&", Scopes);
             loginUri.AppendFormat("response_type={0}", "token");

@@ -49,15 +49,18 @@ namespace Obnolia.AkasaBochche.Tests
         {
             var eventName = "filter " + Guid.NewGuid();
             var listener = new Listener();
+            var leaving = new Listener { UnRegisterFrom = eventName };
             EventAggregator.RaiseEvent(eventName, "nobody listens");
             Assert.Null(EventAggregator.LastData(eventName));
 
+            EventAggregator.Register(eventName, leaving);
             EventAggregator.Register(eventName, listener);
             EventAggregator.RaiseEvent(eventName, "docs");
             EventAggregator.UnRegister(eventName, listener);
             EventAggregator.RaiseEvent(eventName, "photos");
 
             Assert.Equal(new object[] { "docs" }, listener.Received);
+            Assert.Equal(new object[] { "docs" }, leaving.Received);
             Assert.Equal("docs", EventAggregator.LastData(eventName));
         }
 
@@ -110,10 +113,15 @@ namespace Obnolia.AkasaBochche.Tests
         private class Listener : IEventListener
         {
             public readonly List<object> Received = new List<object>();
+            public string UnRegisterFrom;
 
             public void Invoke(object eventData)
             {
                 Received.Add(eventData);
+                if (UnRegisterFrom != null)
+                {
+                    EventAggregator.UnRegister(UnRegisterFrom, this);
+                }
             }
         }
 

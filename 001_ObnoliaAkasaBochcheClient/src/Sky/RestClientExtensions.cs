@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using Obnolia.Wpf.Mvvm;
 using Obnolia.Wpf.Mvvm.Async;
 using RestSharp;
@@ -16,7 +17,7 @@ namespace Obnolia.AkasaBochche.Client.Sky
                     {
                         var request = new RestRequest(resource, Method.GET);
                         request.AddParameter("access_token", accessToken);
-                        client.ExecuteAsync(request, r => handler.OperationCompleted(r.RawBytes));
+                        client.ExecuteAsync(request, r => Complete(handler, r, r.RawBytes));
                     }).AsyncCall();
             return handler.Operation;
 
@@ -32,9 +33,26 @@ namespace Obnolia.AkasaBochche.Client.Sky
                  {
                      var request = new RestRequest(meSkydriveFiles, Method.GET);
                      request.AddParameter("access_token", accessToken);
-                     handler.State = client.ExecuteAsync<T>(request, r => handler.OperationCompleted(r.Data));
+                     handler.State = client.ExecuteAsync<T>(request, r => Complete(handler, r, r.Data));
                  }).AsyncCall();
             return handler.Operation;
+        }
+
+        /// <summary>
+        /// Completes the operation with the result of a successful response, and fails it with the
+        /// response's error, or its status, otherwise
+        /// </summary>
+        private static void Complete<T>(IAsyncOperationHandler<T> handler, IRestResponse response, T result)
+        {
+            if (response.IsSuccessful)
+            {
+                handler.OperationCompleted(result);
+            }
+            else
+            {
+                handler.OperationFailed(response.ErrorException ??
+                                        new WebException(string.Format("{0} {1}", (int)response.StatusCode, response.StatusDescription)));
+            }
         }
 
         public static void AsyncCall(this Action target)

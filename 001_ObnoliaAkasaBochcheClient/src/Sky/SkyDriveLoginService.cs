@@ -31,6 +31,14 @@ namespace Obnolia.AkasaBochche.Client.Sky
 
             window.Dispatcher.BeginInvoke((Action)(() => window.ShowDialog()));
             handler.Operation.OnCompleted((sc, p) => window.Close());
+            // Closing the window before the token arrives ends the login as failed
+            window.Closed += (s, e) =>
+                {
+                    if (handler.Operation.Status == OperationStatus.Started)
+                    {
+                        handler.OperationFailed(new OperationCanceledException("The login window was closed"));
+                    }
+                };
             return handler.Operation;
         }
 

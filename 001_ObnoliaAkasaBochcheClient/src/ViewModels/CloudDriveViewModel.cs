@@ -163,7 +163,7 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
                                                                             BackStack.Push(RootData);
                                                                             RootData = fds;
                                                                             _statusTracker.Deactivate();
-                                                                        });
+                                                                        }).OnError((e, s) => _statusTracker.Deactivate());
                 }
                 else
                 {
@@ -175,7 +175,7 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
                                                                               File.WriteAllBytes(localName, raw);
                                                                               Process.Start(localName);
                                                                               _statusTracker.Deactivate();
-                                                                          });
+                                                                          }).OnError((e, s) => _statusTracker.Deactivate());
                     }
                     else
                     {

@@ -1,6 +1,7 @@
 namespace Obnolia.AkasaBochche.Client.ViewModels
 {
     using System.Collections.Generic;
+    using System.Threading;
     using System.Windows.Input;
     using System.Windows.Media;
 
@@ -286,6 +287,8 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
 
         private IStatusTracker _statusTracker;
 
+        private int _pendingDriveLoads;
+
         /// <summary>
         /// Gets or sets the status tracker for various operations here
         /// </summary>
@@ -317,9 +320,12 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
         {
             this.StatusTracker.Activate("Fetching Drive Contents");
             this.DriveViewModel.RootData = null;
+            this._pendingDriveLoads = 2;
             this._communicator.Refresh();
-            this._communicator.GetSkyDrive().OnCompleted(this.WhenDriveContentsAvailable);
-            this._communicator.GetSharedDriveContents().OnCompleted(this.WhenSharedDriveContentsAvailable);
+            this._communicator.GetSkyDrive().OnCompleted(this.WhenDriveContentsAvailable)
+                .OnError((e, s) => this.WhenDriveLoadEnded());
+            this._communicator.GetSharedDriveContents().OnCompleted(this.WhenSharedDriveContentsAvailable)
+                .OnError((e, s) => this.WhenDriveLoadEnded());
         }
 
         /// <summary>
@@ -330,7 +336,7 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
         private void WhenDriveContentsAvailable(Folders folderData, object arg2)
         {
             this.DriveViewModel.RootData = folderData;
-            this.StatusTracker.Deactivate();
+            this.WhenDriveLoadEnded();
         }
 
         /// <summary>
@@ -339,7 +345,18 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
         private void WhenSharedDriveContentsAvailable(Folders sharedFolderData, object arg2)
         {
             this.SharedDriveViewModel.RootData = sharedFolderData;
-            this.StatusTracker.Deactivate();
+            this.WhenDriveLoadEnded();
+        }
+
+        /// <summary>
+        /// Ends the busy status once both loads of a refresh have ended
+        /// </summary>
+        private void WhenDriveLoadEnded()
+        {
+            if (Interlocked.Decrement(ref this._pendingDriveLoads) == 0)
+            {
+                this.StatusTracker.Deactivate();
+            }
         }
 
         #endregion
@@ -369,7 +386,8 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
         private void WhenLoginCompleted(string token, object stx)
         {
             this.LoginText = "logout";
-            this._communicator.LoggedInUserDetails().OnCompleted(this.WhenLoggedInUserDetailsComplete);
+            this._communicator.LoggedInUserDetails().OnCompleted(this.WhenLoggedInUserDetailsComplete)
+                .OnError((e, s) => this.StatusTracker.Deactivate());
             this._communicator.ProfilePicture().OnCompleted((r, st) => { this.ProfilePicture = r; });
         }
 

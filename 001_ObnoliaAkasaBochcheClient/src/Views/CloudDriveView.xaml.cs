@@ -27,7 +27,8 @@ namespace Obnolia.AkasaBochche.Client.Views
         {
             filterString = ((string) eventData).ToLower();
             var collection = (CollectionViewSource) FindResource("Data");
-            collection.View.Refresh();
+            if (collection.View != null)
+                collection.View.Refresh();
         }
 
         #endregion

@@ -111,13 +111,14 @@ namespace Obnolia.Wpf.Mvvm.Communication
 
             public void Raise(object eventData)
             {
-                _eventListener.ForEach(ev =>
+                // Runs over a copy, so a listener that registers or unregisters here changes who
+                // hears the next raise, not this one.
+                _eventListener.ToList().ForEach(ev =>
                     {
                         // Set inside the loop, so LastData changes only when there is at least one
                         // listener.
                         LastData = eventData;
-                        // A listener that throws stops the rest; one that registers or unregisters
-                        // here breaks the ForEach enumeration.
+                        // A listener that throws stops the rest.
                         ev.Invoke(eventData);
                     });
             }

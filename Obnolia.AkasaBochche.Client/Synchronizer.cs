@@ -100,9 +100,9 @@ namespace Obnolia.AkasaBochche.Client
                     this._communicator.GetFileContents(f).OnCompleted(
                         (bytes, st) =>
                         {
-                            var r = localDirectoryPath + @"/" + f.Name;
-                            File.WriteAllBytes(r, bytes);
-                            op.OperationCompleted(r);
+                            var localFilePath = localDirectoryPath + @"/" + f.Name;
+                            File.WriteAllBytes(localFilePath, bytes);
+                            op.OperationCompleted(localFilePath);
                         });
 
                     Application.Current.Dispatcher.Invoke((Action)(() => this.SynchronizationItems.Add(task)));

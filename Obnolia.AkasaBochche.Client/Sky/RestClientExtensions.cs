@@ -23,7 +23,7 @@ namespace Obnolia.AkasaBochche.Client.Sky
 
         }
 
-        public static IAsyncOperation<T> ExecuteRestRequest<T>(this RestClient client, string accessToken, string meSkydriveFiles) where T : new()
+        public static IAsyncOperation<T> ExecuteRestRequest<T>(this RestClient client, string accessToken, string resource) where T : new()
         {
             Checks.IsNotNull(accessToken, "Access Token");
 
@@ -31,7 +31,7 @@ namespace Obnolia.AkasaBochche.Client.Sky
             IAsyncOperationHandler<T> handler = AsyncOperationsFactory.Create<T>();
             new Action(() =>
                  {
-                     var request = new RestRequest(meSkydriveFiles, Method.GET);
+                     var request = new RestRequest(resource, Method.GET);
                      request.AddParameter("access_token", accessToken);
                      handler.State = client.ExecuteAsync<T>(request, r => Complete(handler, r, r.Data));
                  }).AsyncCall();

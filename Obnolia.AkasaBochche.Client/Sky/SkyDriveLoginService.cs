@@ -46,7 +46,7 @@ namespace Obnolia.AkasaBochche.Client.Sky
 
         /// <summary>
         /// Processes the window's navigation URI to see we can kill the browser,
-        /// so that the user can move big with the work
+        /// so that the user can move on with the work
         /// </summary>
         private void ProcessNavigationForAccessToken(Uri source, IAsyncOperationHandler<string> callback)
         {

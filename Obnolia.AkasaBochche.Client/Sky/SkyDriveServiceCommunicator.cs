@@ -121,7 +121,7 @@ namespace Obnolia.AkasaBochche.Client.Sky
             return _wlApi.ExecuteRestRequest<Folders>(_loginService.AccessToken, drivePath + "/files").
                 OnCompleted((fs, st) =>
                             _wlApi.ExecuteRestRequest<FolderData>(_loginService.AccessToken, drivePath).OnCompleted(
-                                (s, r) => fs.CurrentFolderInformation = s));
+                                (r, s) => fs.CurrentFolderInformation = r));
         }
     }
 }

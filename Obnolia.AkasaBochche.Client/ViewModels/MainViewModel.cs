@@ -332,8 +332,8 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
         /// Invoked when we have drive contents - this is called on the UI thread
         /// as the async operation is set to invoke the contents over the foreground
         /// </summary>
-        /// <param name="arg2">state which is ignored by us</param>
-        private void WhenDriveContentsAvailable(Folders folderData, object arg2)
+        /// <param name="state">state which is ignored by us</param>
+        private void WhenDriveContentsAvailable(Folders folderData, object state)
         {
             this.DriveViewModel.RootData = folderData;
             this.WhenDriveLoadEnded();
@@ -342,7 +342,7 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
         /// <summary>
         /// Invoked when we have shared drive content
         /// </summary>
-        private void WhenSharedDriveContentsAvailable(Folders sharedFolderData, object arg2)
+        private void WhenSharedDriveContentsAvailable(Folders sharedFolderData, object state)
         {
             this.SharedDriveViewModel.RootData = sharedFolderData;
             this.WhenDriveLoadEnded();
@@ -382,8 +382,8 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
         /// <summary>
         /// Invoked when the login has been complete
         /// </summary>
-        /// <param name="stx">state which is ignored by us</param>
-        private void WhenLoginCompleted(string token, object stx)
+        /// <param name="state">state which is ignored by us</param>
+        private void WhenLoginCompleted(string token, object state)
         {
             this.LoginText = "logout";
             this._communicator.LoggedInUserDetails().OnCompleted(this.WhenLoggedInUserDetailsComplete)
@@ -394,9 +394,9 @@ namespace Obnolia.AkasaBochche.Client.ViewModels
         /// <summary>
         /// Invoked when the logged in user's details are available - on the UI thread here
         /// </summary>
-        private void WhenLoggedInUserDetailsComplete(User r, object st)
+        private void WhenLoggedInUserDetailsComplete(User user, object state)
         {
-            this.LoginText = r.Name;
+            this.LoginText = user.Name;
             this.IsLoggedIn = true;
             this.StatusTracker.Deactivate();
             this.DriveViewModel = new CloudDriveViewModel(this._communicator, this.StatusTracker);

@@ -1,6 +1,5 @@
 namespace Obnolia.AkasaBochche.Client
 {
-    using System;
     using System.Collections.ObjectModel;
     using System.IO;
     using System.Linq;
@@ -80,9 +79,8 @@ namespace Obnolia.AkasaBochche.Client
         private void WhenFolderContentsAvailable(Folders folders, object state)
         {
             var localDirectoryPath = (DirectoryInfo)state;
-            foreach (var fd in folders.Data)
+            foreach (var f in folders.Data)
             {
-                var f = fd;
                 if (f.IsFolder())
                 {
                     var newSync = this._repository.GetMetadataForRemote(f.Id);
@@ -93,7 +91,7 @@ namespace Obnolia.AkasaBochche.Client
                 }
                 else
                 {
-                    var op = Obnolia.Wpf.Mvvm.Async.AsyncOperationsFactory.Create<string>();
+                    var op = AsyncOperationsFactory.Create<string>();
 
                     var task = new SynchronizationTask(op.Operation);
                     task.LocalPath = f.Id + " from " + folders.CurrentFolderInformation.Name;
@@ -105,7 +103,7 @@ namespace Obnolia.AkasaBochche.Client
                             op.OperationCompleted(localFilePath);
                         });
 
-                    Application.Current.Dispatcher.Invoke((Action)(() => this.SynchronizationItems.Add(task)));
+                    Application.Current.Dispatcher.Invoke(() => this.SynchronizationItems.Add(task));
                 }
             }
         }

@@ -11,7 +11,7 @@ namespace Obnolia.AkasaBochche.Sync
     public class SyncRepository
     {
         SterlingEngine _engine = new SterlingEngine();
-        Wintellect.Sterling.ISterlingDatabaseInstance _db;
+        ISterlingDatabaseInstance _db;
 
         public SyncRepository()
         {

@@ -93,8 +93,7 @@ namespace Obnolia.Wpf.Mvvm.Communication
             if (!_eventRegistryStorage.ContainsKey(eventName))
             {
                 _eventRegistryStorage[eventName] = new EventRegistry();
-                var result = _eventRegistryStorage[eventName];
-                return result;
+                return _eventRegistryStorage[eventName];
             }
             return _eventRegistryStorage[eventName];
         }
